@@ -11,9 +11,9 @@ public class PauseGame : MonoBehaviour {
     
 	void Start () {
         Time.timeScale = 1;
-        // A SoundCheck of 0 means unset or on; other values leave the volume as a previous scene
-        // set it.
-        if(PlayerPrefs.GetInt("SoundCheck")==0)
+        // A SoundCheck of 0 means unset and 1 means on; only 2 (off) leaves the volume as a previous
+        // scene set it.
+        if(PlayerPrefs.GetInt("SoundCheck")!=2)
         AudioListener.volume = 1;
 		
 	}
@@ -39,7 +39,7 @@ public class PauseGame : MonoBehaviour {
         Pause= false;
         Paused.SetActive(false);
         Debug.Log("Resumed");
-        if (PlayerPrefs.GetInt("SoundCheck") == 0)
+        if (PlayerPrefs.GetInt("SoundCheck") != 2)
             AudioListener.volume = 1;
         Time.timeScale = 1;
     }

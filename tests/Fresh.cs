@@ -22,5 +22,20 @@ public abstract class Fresh : IDisposable
 
     protected string Log => log.ToString();
 
+    /// <summary>Starts the game from the host and types the commands, as a player would.</summary>
+    protected static void Start(params string[] commands)
+    {
+        Host.Start();
+        Type(commands);
+    }
+
+    protected static void Type(params string[] commands)
+    {
+        foreach (string command in commands)
+            Host.Run(command);
+    }
+
+    protected static bool Shown(string name) => GameObject.Find(name);
+
     public void Dispose() => Console.SetOut(console);
 }

@@ -184,13 +184,13 @@ public static class Host
             for (int k = 1; k <= 3; k++)
             {
                 GameObject point = Make("P" + k, points, k == 1, k == 3 ? "EndPoint" : kind);
-                point.transform.position = new Vector3(100 * n, 0, 50 * k);
+                point.transform.position = new Vector3(100 * n + 50 * (k - 1), 0, 50);
                 point.AddComponent<Collider>().isTrigger = true;
                 point.AddComponent<checkpoint_rotation>();
             }
             GameObject children = Make("Child", levels[n]);
             for (int c = 0; c < 2; c++)
-                Passenger("Child" + c, children, c == 0, new Vector3(100 * n + 5, 0, 50 * (c + 1)));
+                Passenger("Child" + c, children, c == 0, new Vector3(100 * n + 50 * c + 5, 0, 50));
         }
 
         GameObject water = Make("Water", null, true, "Water");
@@ -239,7 +239,7 @@ public static class Host
         play.FinalPos = Make("FinalPos", bus).transform;
         play.FinalPassanger2 = Passenger("FinalPassanger2", bus, false, new Vector3());
         play.PassangersFake = Enumerable.Range(0, 14).Select(n => Make("PassangersFake" + n, bus, false)).ToArray();
-        play.FinalPassanger = Enumerable.Range(0, 3).Select(n => Make("FinalPassanger" + n, bus, false)).ToArray();
+        play.FinalPassanger = Enumerable.Range(0, 3).Select(n => Make($"FinalPassanger[{n}]", bus, false)).ToArray();
         foreach (GameObject passenger in play.FinalPassanger)
             passenger.AddComponent<Animator>();
     }

@@ -41,8 +41,9 @@ namespace UnityEngine
         public static void Frame()
         {
             frame++;
-            Time.deltaTime = 0.02f * Time.timeScale;
-            now += Time.deltaTime;
+            double step = 0.02 * Time.timeScale;
+            Time.deltaTime = (float)step;
+            now += step;
             foreach (GameObject go in objects.ToArray())
                 foreach (MonoBehaviour script in go.components.OfType<MonoBehaviour>().ToArray())
                 {

@@ -22,8 +22,6 @@ namespace UnityEngine
                 go.components.ForEach(c => c.destroyed = true);
                 EngineLoop.objects.Remove(go);
             }
-            else if (obj is Component component)
-                component.gameObject.components.Remove(component);
             obj.destroyed = true;
         }
 

@@ -195,9 +195,10 @@ public static class Host
 
         GameObject water = Make("Water", null, true, "Water");
         water.AddComponent<Collider>().isTrigger = true;
-        water.AddComponent<Renderer>().sharedMaterial = new Material { name = "Water" };
-        water.GetComponent<Renderer>().sharedMaterial.SetVector("WaveSpeed", new Vector4(19, 9, -16, -7));
-        water.GetComponent<Renderer>().sharedMaterial.SetFloat("_WaveScale", 0.1f);
+        Material waves = new Material { name = "Water" };
+        waves.SetVector("WaveSpeed", new Vector4(19, 9, -16, -7));
+        waves.SetFloat("_WaveScale", 0.1f);
+        water.AddComponent<Renderer>().sharedMaterial = waves;
         water.AddComponent<WaterBasic>();
         GameObject car = Make("TrafficCar", null, true, "TrafficCar");
         car.AddComponent<Collider>();

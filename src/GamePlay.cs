@@ -214,6 +214,7 @@ public class GamePlay : MonoBehaviour
             {
                 PlayerPrefs.SetInt("MissionCheck", PlayerPrefs.GetInt("Level")+2);
             }
+                StopCoroutine("TimerCo");
                 StartCoroutine("Complete");
 
 
@@ -388,7 +389,7 @@ public class GamePlay : MonoBehaviour
     }
     /// <summary>
     /// Pickup scene for one checkpoint. It must run after j is incremented, since it boards
-    /// Children[j - 1], the child shown at the previous checkpoint.
+    /// Children[j - 1], the child shown at the previous checkpoint, when the level has one.
     /// </summary>
     IEnumerator Anim()
     {
@@ -405,12 +406,18 @@ public class GamePlay : MonoBehaviour
             yield return new WaitForSeconds(1);
             BusGate.GetComponent<Animator>().SetBool("GateClose", false);
             BusGate.GetComponent<Animator>().SetBool("GateOpen", true);
-            Children[j - 1].GetComponent<PassengerMoveAndSit>().Speed = 1.5f;
-            Children[j - 1].GetComponent<Animator>().SetBool("BusPark", true);
+            if (j - 1 < TotalChilds)
+            {
+                Children[j - 1].GetComponent<PassengerMoveAndSit>().Speed = 1.5f;
+                Children[j - 1].GetComponent<Animator>().SetBool("BusPark", true);
+            }
             print(j + " j ans");
             yield return new WaitForSeconds(12);
-            Children[j - 1].SetActive(false);
-            PassangersFake[j-1].SetActive(true);
+            if (j - 1 < TotalChilds)
+            {
+                Children[j - 1].SetActive(false);
+                PassangersFake[j-1].SetActive(true);
+            }
             BusGate.GetComponent<Animator>().SetBool("GateClose", true);
             BusGate.GetComponent<Animator>().SetBool("GateOpen", false);
             yield return new WaitForSeconds(3);

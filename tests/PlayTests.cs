@@ -88,11 +88,21 @@ public class PlayTests : Fresh
         Type("wait 1.1");
         Assert.True(!Shown("FinalPassanger2") && Free);
 
-        Type("drive P2", "wait 15.1", "drive P3", "wait 4");
+        // The end point is met with about 10 s left, less than the closing scene takes.
+        Type("drive P2", "wait 135", "drive P3", "wait 4");
         Assert.True(Shown("PassangersFake13"));
         Assert.All(Enumerable.Range(0, 3), n => Assert.True(GameObject.Find($"FinalPassanger[{n}]").GetComponent<Animator>().GetBool("BusPark")));
         Type("wait 11");
-        Assert.True(Shown("LevelCompletePanel"));
+        Assert.True(Shown("LevelCompletePanel") && !Shown("GameOverPanel"));
+    }
+
+    [Fact]
+    public void PickupCheckpointWithNoChildLeftStillFreesTheBus()
+    {
+        StartLevel(0);
+        GameObject.Find("Child").transform.GetChild(1).SetParent(null);
+        Type("tap InstExit", "drive P1", "wait 17.1", "drive P2", "wait 17.1");
+        Assert.True(Free && !Shown("PassangersFake1"));
     }
 
     [Fact]

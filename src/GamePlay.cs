@@ -214,8 +214,7 @@ public class GamePlay : MonoBehaviour
             {
                 PlayerPrefs.SetInt("MissionCheck", PlayerPrefs.GetInt("Level")+2);
             }
-                StopCoroutine("TimerCo");
-                StartCoroutine("Complete");
+                OnLevelComplete();
 
 
         }

@@ -320,9 +320,9 @@ public class GamePlay : MonoBehaviour
         if (LevelCheck==4 || LevelCheck == 5 || LevelCheck == 7 || LevelCheck == 8 || LevelCheck == 10 || LevelCheck == 11 || LevelCheck == 13 || LevelCheck == 14)
             
         {
-            for (int count = 2; count < 14; count++)
+            for (int x = 2; x < 14; x++)
             {
-                PassangersFake[count].SetActive(true);
+                PassangersFake[x].SetActive(true);
             }
             BusCamera.SetActive(true);
             BusGate.GetComponent<Animator>().SetBool("GateClose", false);
@@ -521,11 +521,9 @@ public class GamePlay : MonoBehaviour
         {
             Children[x].SetActive(false);
         }
-        // This loop hides the outer count field inside the loop; the checkpoint total used by the
-        // text is left unchanged.
-        for (int count = 0; count < 14; count++)
+        for (int x = 0; x < 14; x++)
         {
-            PassangersFake[count].SetActive(true);
+            PassangersFake[x].SetActive(true);
         }
         transform.GetComponent<Rigidbody>().isKinematic = false;
         transform.GetComponent<Rigidbody>().constraints = ~RigidbodyConstraints.FreezeAll;
@@ -587,9 +585,9 @@ public class GamePlay : MonoBehaviour
         if (LevelCheck == 2 || LevelCheck == 4 || LevelCheck == 7 || LevelCheck == 10|| LevelCheck == 13)
         {
             GetCh = false;
-            for (int count = 0; count < 10; count++)
+            for (int x = 0; x < 10; x++)
             {
-                PassangersFake[count].SetActive(true);
+                PassangersFake[x].SetActive(true);
             }
         }
         // inst is never set in this class, so only GetCh decides.

@@ -55,8 +55,8 @@ public class GamePlay : MonoBehaviour
             Level[x].SetActive(false);
         }
 
-        transform.position = PlayerStartingPoint[PlayerPrefs.GetInt("Level")].transform.position;
-        transform.rotation = PlayerStartingPoint[PlayerPrefs.GetInt("Level")].transform.rotation;
+        transform.position = PlayerStartingPoint[PlayerPrefs.GetInt("Level")].position;
+        transform.rotation = PlayerStartingPoint[PlayerPrefs.GetInt("Level")].rotation;
         Level[LevelCheck].SetActive(true);
         LevelTime = SetLevelTime[LevelCheck];
 
@@ -193,7 +193,7 @@ public class GamePlay : MonoBehaviour
                     {
                         Children[j].SetActive(true);
                     }
-                    target = CheckPoint[i].gameObject.transform;
+                    target = CheckPoint[i].transform;
                     CheckPoint[i].SetActive(true);
 
                 }
@@ -235,7 +235,7 @@ public class GamePlay : MonoBehaviour
                 
                 if (i < TotalCheckPoints)
                 {
-                    target = CheckPoint[i].gameObject.transform;
+                    target = CheckPoint[i].transform;
                     CheckPoint[i].SetActive(true);
 
                 }
@@ -259,7 +259,7 @@ public class GamePlay : MonoBehaviour
 
                 if (i < TotalCheckPoints)
                 {
-                    target = CheckPoint[i].gameObject.transform;
+                    target = CheckPoint[i].transform;
                     CheckPoint[i].SetActive(true);
 
                 }

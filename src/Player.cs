@@ -19,8 +19,8 @@ public class Player : MonoBehaviour {
             gameObject.GetComponent<AudioListener>().enabled = false;
         }
         // PlayerStartingPoint must have an entry for every level index stored in "Level".
-        transform.position = PlayerStartingPoint[PlayerPrefs.GetInt("Level")].transform.position;
-        transform.rotation = PlayerStartingPoint[PlayerPrefs.GetInt("Level")].transform.rotation;
+        transform.position = PlayerStartingPoint[PlayerPrefs.GetInt("Level")].position;
+        transform.rotation = PlayerStartingPoint[PlayerPrefs.GetInt("Level")].rotation;
 
     }
 }

@@ -8,7 +8,7 @@ public class Loading : MonoBehaviour
     void Start()
     {
         Time.timeScale = 1;
-        StartCoroutine(Loadding1());
+        StartCoroutine(LoadMenu());
     }
     void Update()
     {
@@ -19,7 +19,7 @@ public class Loading : MonoBehaviour
     /// After a two-second splash the menu scene loads. Time.timeScale is reset first so this wait
     /// cannot stall after a paused scene.
     /// </summary>
-    IEnumerator Loadding1()
+    IEnumerator LoadMenu()
     {
         yield return new WaitForSeconds(2);
         SceneManager.LoadScene("menu");

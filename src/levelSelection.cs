@@ -14,7 +14,7 @@ public class levelSelection : MonoBehaviour
 
 
 void Awake(){
-  // Time scale carries across scene loads, and WaitForSeconds in Loadding uses scaled time, so it
+  // Time scale carries across scene loads, and WaitForSeconds in LoadPlay uses scaled time, so it
   // is reset to 1 here.
   Time.timeScale=1;
       Debug.Log("mission number check"+PlayerPrefs.GetInt("MissionCheck"));
@@ -188,14 +188,14 @@ void Awake(){
     PaintPanel.SetActive(false);
     loding.SetActive(true);
     AdsScript .RemoveTopRightBanner();
-    StartCoroutine(Loadding());
+    StartCoroutine(LoadPlay());
 
   }
     /// <summary>
     /// About three seconds of scaled time pass before the scene loads. The centre ad is removed
     /// before the load.
     /// </summary>
-    IEnumerator Loadding()
+    IEnumerator LoadPlay()
 {
     Debug.Log("Loading");
     loding.SetActive(true);

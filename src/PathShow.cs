@@ -16,8 +16,7 @@ public class PathShow : MonoBehaviour
         {
             if (x > 1 && AllPaths[x] != transform)
             {
-                int prevIndex = x - 1;                                                 // store previous index
-                    Gizmos.DrawLine(AllPaths[prevIndex].position, AllPaths[x].position);  // draw a line between this and previous position
+                Gizmos.DrawLine(AllPaths[x - 1].position, AllPaths[x].position);  // draw a line between this and previous position
             }
         }
     }

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The menu jobs, from the host's commands.</summary>
+/// <summary>The splash and the menu, from the host's commands.</summary>
 public class MenuTests : Fresh
 {
     [Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The Play scene's jobs, from the host's commands: a pickup, a school, a drop-off and a
+/// <summary>The Play scene, from the host's commands: a pickup, a school, a drop-off and a
 /// return level, then failing, crashing, steering and pausing.</summary>
 public class PlayTests : Fresh
 {
